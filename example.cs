@@ -1,0 +1,3 @@
+#:project src/LerRFID.csproj
+ReaderRFID.IReaderRFIDClass reader = new LerRFID.TagRFID();
+System.Console.WriteLine("UID: \"" + reader.LerRFID() + "\"");
