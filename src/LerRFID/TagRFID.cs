@@ -57,11 +57,10 @@ namespace LerRFID
                         }
 
                         // Processar resposta
-                        int tagLength = receiveBuffer.Length;
                         // Transmit shrinks the buffer to the bytes actually received. Dropping the
                         // last two removes the status word, so a 4-byte identifier plus 90 00
                         // gives "0A1B2C3D".
-                        byte[] tag = receiveBuffer.Take(tagLength - 2).ToArray();
+                        byte[] tag = receiveBuffer.Take(receiveBuffer.Length - 2).ToArray();
                         tagReal = System.BitConverter.ToString(tag).Replace("-", "");
 
                         // Desconectar
